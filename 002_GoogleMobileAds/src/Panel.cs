@@ -62,6 +62,53 @@ public class Panel : MonoBehaviour
             dpi = 306 / Screen.dpi;
         else
             dpi = 1;
+
+        iloscGraczy = MenuGlowne.iloscGraczy;          //Ustawienia wybrane w menu głównym
+        typGracza = MenuGlowne.typGracza;
+        cel = MenuGlowne.cel;
+        budynkiGracza = new string[iloscGraczy];
+        budynkiGraczaPozycje = new string[iloscGraczy];
+        kontraktyGracza = new string[iloscGraczy];
+        terenGracza = new string[iloscGraczy];
+        terenChronionyGracza = new string[iloscGraczy];
+        terenKoscielnyGracza = new string[iloscGraczy];
+        surowceGracza = new int[iloscGraczy, 7];
+        for (int pp = 0; pp < iloscGraczy; pp++)
+        {
+            budynkiGracza[pp] = budynkiGraczaPozycje[pp] = kontraktyGracza[pp] = string.Empty;
+            terenGracza[pp] = terenChronionyGracza[pp] = terenKoscielnyGracza[pp] = string.Empty;
+            for (int ppp = 0; ppp < 5; ppp++)          //Surowce startowe i miejsce w magazynie
+                surowceGracza[pp, ppp] = 3;
+            surowceGracza[pp, 5] = 20;
+        }
+
+        UstawSwiatCpu();
+        RozpocznijNowaTure(true);
+    }
+
+    private void UstawSwiatCpu()          //Przekazanie świata graczowi komputerowemu jako siatki heksów o podwójnej szerokości
+    {
+        int dlugosc = swiat.childCount;
+        float wysokoscRzedu = Mathf.Sqrt(3) / 2, minX = 0, minY = 0;
+        for (int pp = 0; pp < dlugosc; pp++)
+        {
+            minX = Mathf.Min(minX, swiat.GetChild(pp).position.x);
+            minY = Mathf.Min(minY, swiat.GetChild(pp).position.y);
+        }
+        // Sąsiedzi w rzędzie leżą o 1 pole, czyli 2 kolumny siatki, a rzędy są przesunięte o pół pola.
+        int[] kolumna = new int[dlugosc], rzad = new int[dlugosc];
+        for (int pp = 0; pp < dlugosc; pp++)
+        {
+            kolumna[pp] = Mathf.RoundToInt((swiat.GetChild(pp).position.x - minX) * 2);
+            rzad[pp] = Mathf.RoundToInt((swiat.GetChild(pp).position.y - minY) / wysokoscRzedu);
+            cpu.swiatSzerokosc = Mathf.Max(cpu.swiatSzerokosc, kolumna[pp] + 1);
+            cpu.swiatWysokosc = Mathf.Max(cpu.swiatWysokosc, rzad[pp] + 1);
+        }
+        cpu.swiat = new Pole[cpu.swiatSzerokosc, cpu.swiatWysokosc];
+        for (int pp = 0; pp < dlugosc; pp++)
+            cpu.swiat[kolumna[pp], rzad[pp]] = swiat.GetChild(pp).GetComponent<Pole>();
+        cpu.swiatIloscPol = dlugosc;
+        cpu.iloscGraczy = iloscGraczy;
     }
 
     private void PoczatekGry()
