@@ -102,19 +102,19 @@ public class CPU : MonoBehaviour {
 
             ZrealizujKontrakt(wlasneKontrakty);
 
-            // True only when the accepted contract could be paid at once. If that paid contract
-            // wins the game, the method returns without starting a new turn.
-            if (RozpatrzKontrakty(kontrakty, typBudynku))
-                if (panel.wygrana) {
-                    panel.NoweOkno(5);
-                    return;
-                }
-                else {
-                    // The panel's contract list changed when the new contract was accepted, so it
-                    // is parsed again before completion.
-                    wlasneKontrakty = ZmienFormeKontraktu(panel.kontraktyGracza[panel.aktualnyGracz]);
-                    ZrealizujKontrakt(wlasneKontrakty);
-                }
+            // True only when the accepted contract could be paid at once.
+            if (RozpatrzKontrakty(kontrakty, typBudynku)) {
+                // The panel's contract list changed when the new contract was accepted, so it
+                // is parsed again before completion.
+                wlasneKontrakty = ZmienFormeKontraktu(panel.kontraktyGracza[panel.aktualnyGracz]);
+                ZrealizujKontrakt(wlasneKontrakty);
+            }
+
+            // If a paid contract wins the game, the method returns without starting a new turn.
+            if (panel.wygrana) {
+                panel.NoweOkno(5);
+                return;
+            }
 
         }
         
@@ -144,9 +144,10 @@ public class CPU : MonoBehaviour {
 
                 panel.ZrealizujKontrakt(kontrakt);
                 // Completing a contract changes the panel's list, so the fresh list is scanned
-                // again.
+                // again and the old one is left.
                 wlasneKontrakty = ZmienFormeKontraktu(panel.kontraktyGracza[panel.aktualnyGracz]);
                 ZrealizujKontrakt(wlasneKontrakty);
+                return;
             }
             kontrakt++;
         }

@@ -213,9 +213,10 @@ public class Panel : MonoBehaviour
         foreach (char znak in znaki)
         {
             // Field ids are wrapped in ';' on both sides so that Contains matches whole ids only.
-            // Without them, ";1;" would also match inside "12".
+            // Without them, ";1;" would also match inside "12". The lists are kept as "a;b;", so
+            // they get a leading ';' here.
             string dana = ";" + pozycja[pp++] + ";";
-            if (zlodziejePozycja.Contains(dana))
+            if ((";" + zlodziejePozycja).Contains(dana))
                 Komunikat(komunikat, "Robbed by barbarians!");
             else
             {
@@ -237,7 +238,7 @@ public class Panel : MonoBehaviour
                 int przyrost = 1;
                 // A church field doubles output only while at least 2 free slots remain, so
                 // storage never goes past capacity.
-                if (terenKoscielnyGracza[aktualnyGracz].Contains(dana) && reszta > 1)
+                if ((";" + terenKoscielnyGracza[aktualnyGracz]).Contains(dana) && reszta > 1)
                     przyrost = 2;
 
                 surowceGracza[aktualnyGracz, wartosc] += przyrost;
