@@ -18,7 +18,7 @@ public class Przyklad
     public Przyklad()
     {
         Engine.Reset();
-        UnityEngine.Random.InitState(1);
+        UnityEngine.Random.InitState(9);
         Engine.buildScene = scena => { if (scena == 0) ZbudujMenu(); else ZbudujGre(); };
         SceneManager.LoadScene(0);
         Klatki();
