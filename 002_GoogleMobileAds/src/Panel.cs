@@ -89,8 +89,8 @@ public class Panel : MonoBehaviour
     private void UstawSwiatCpu()          //Przekazanie świata graczowi komputerowemu jako siatki heksów o podwójnej szerokości
     {
         int dlugosc = swiat.childCount;
-        float wysokoscRzedu = Mathf.Sqrt(3) / 2, minX = 0, minY = 0;
-        for (int pp = 0; pp < dlugosc; pp++)
+        float wysokoscRzedu = Mathf.Sqrt(3) / 2, minX = swiat.GetChild(0).position.x, minY = swiat.GetChild(0).position.y;
+        for (int pp = 1; pp < dlugosc; pp++)
         {
             minX = Mathf.Min(minX, swiat.GetChild(pp).position.x);
             minY = Mathf.Min(minY, swiat.GetChild(pp).position.y);
