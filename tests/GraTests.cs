@@ -6,8 +6,6 @@ using Xunit;
 // Jobs G1 to G11: the game, scene 1, as a player reaches it.
 public class GraTests
 {
-    static int Ile(string lista) => lista.Split(';').Length - 1;
-
     [Fact]
     public void KazdyGraczWybieraDwaObszaryStartowe()
     {
@@ -19,8 +17,8 @@ public class GraTests
         Assert.Equal("One more", Pomoc.Tekst("okno6/napis"));
         Assert.Equal("12;13;19;20;21;28;29;", panel.terenGracza[0]);
         gra.Wykonaj("Panel.ClickPole swiat/40");
-        Assert.Equal(14, Ile(panel.terenGracza[0]));
-        Assert.True(Ile(panel.terenGracza[1]) > 7);
+        Assert.Equal(14, Pomoc.Ile(panel.terenGracza[0]));
+        Assert.True(Pomoc.Ile(panel.terenGracza[1]) > 7);
         Assert.False(panel.poczatekGry);
         Assert.True(Pomoc.Aktywne("okno0"));
         Assert.Equal("Player 1,\nIt's your turn!", Pomoc.Tekst("duzyKomunikat"));
@@ -41,7 +39,7 @@ public class GraTests
         gra.Wykonaj("Panel.RozpocznijNowaTure false");
         Assert.Equal(0, panel.aktualnyGracz);
         Assert.Equal(zapas + 1, panel.surowceGracza[0, 0]);
-        Assert.Equal(3, Ile(panel.zlodziejePozycja));
+        Assert.Equal(3, Pomoc.Ile(panel.zlodziejePozycja));
         Assert.DoesNotContain(";20;", ";" + panel.zlodziejePozycja);
     }
 
@@ -93,7 +91,7 @@ public class GraTests
         Panel panel = Pomoc.Gra(out Przyklad gra, 0);
         int[] k = Podejmij(gra, panel);
         Assert.Equal(";" + string.Join(":", k), panel.kontraktyGracza[0]);
-        Assert.Equal(5, Ile(panel.kontrakty));
+        Assert.Equal(5, Pomoc.Ile(panel.kontrakty));
         Assert.Equal(k[3], panel.surowceGracza[0, k[4]]);
         int nagroda = panel.surowceGracza[0, k[5]];
         gra.Wykonaj("Panel.RozpocznijAkcjeKontrakt " + Przycisk(true));

@@ -30,6 +30,9 @@ static class Pomoc
         return panel;
     }
 
+    // The number of entries in a ';'-separated list of the panel.
+    public static int Ile(string lista) => lista.Split(';').Length - 1;
+
     public static bool Aktywne(string sciezka) => Przyklad.Znajdz(sciezka).gameObject.activeInHierarchy;
     public static string Tekst(string sciezka) => Przyklad.Znajdz(sciezka).GetComponent<UnityEngine.UI.Text>().text;
 }

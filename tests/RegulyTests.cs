@@ -64,8 +64,8 @@ public class RegulyTests
     public void ZamekChroniAKosciolZaznaczaSwojObszar()
     {
         Panel panel = Gra(out Przyklad gra, 9, ("Castle/6", 29), ("Church/7", 13));
-        Assert.Equal(19, panel.terenChronionyGracza[0].Split(';').Length - 1);
-        Assert.Equal(7, panel.terenKoscielnyGracza[0].Split(';').Length - 1);
+        Assert.Equal(19, Pomoc.Ile(panel.terenChronionyGracza[0]));
+        Assert.Equal(7, Pomoc.Ile(panel.terenKoscielnyGracza[0]));
         gra.Wykonaj("Panel.RozpocznijUstawianieBudynku okno2/Farm/0");
         Assert.Equal(new Color(0.2f, 1, 0.2f, 1), Przyklad.Znajdz("swiat/38").GetComponent<Image>().color);
         Assert.Equal(new Color(0.6f, 1, 1, 1), Przyklad.Znajdz("swiat/20").GetComponent<Image>().color);
@@ -92,13 +92,13 @@ public class RegulyTests
         Panel panel = Gra(out Przyklad gra, 9);
         panel.PrzyjmijKontrakt(1);
         panel.PrzyjmijKontrakt(1);
-        Assert.Equal(1, panel.kontraktyGracza[0].Split(';').Length - 1);
+        Assert.Equal(1, Pomoc.Ile(panel.kontraktyGracza[0]));
         panel.kontraktyGracza[0] += ";5:1:1:2:0:6;5:1:1:2:0:6;5:1:1:2:0:6";
         gra.Wykonaj("Panel.RozpocznijNowaTure false");
         string oferta = panel.kontrakty;
         panel.PrzyjmijKontrakt(1);
         Assert.Equal(oferta, panel.kontrakty);
-        Assert.Equal(4, panel.kontraktyGracza[0].Split(';').Length - 1);
+        Assert.Equal(4, Pomoc.Ile(panel.kontraktyGracza[0]));
     }
 
     [Fact]
