@@ -13,12 +13,19 @@ public class GraTests
         gra.Wykonaj("MenuGlowne.WlaczGre");
         Panel panel = gra.Skrypt<Panel>();
         Assert.Equal("Player 1 Choose start position", Pomoc.Tekst("okno6/napis"));
+        // The computer's first area takes resources 1 and 2 around field 27; its second goes to the
+        // 3 with a 1 beside it at 53, not to the lone 3 at 7 that comes first.
+        foreach (Pole pole in Przyklad.Znajdz("swiat").GetComponentsInChildren<Pole>())
+            (pole.swiat, pole.surowiec) = (0, 4);
+        foreach ((int pole, int surowiec) in new[] { (26, 1), (27, 2), (28, 0), (7, 3), (53, 3), (54, 1) })
+            Przyklad.Znajdz("swiat/" + pole).GetComponent<Pole>().surowiec = surowiec;
         gra.Wykonaj("Panel.ClickPole swiat/20");
         Assert.Equal("One more", Pomoc.Tekst("okno6/napis"));
         Assert.Equal("12;13;19;20;21;28;29;", panel.terenGracza[0]);
         gra.Wykonaj("Panel.ClickPole swiat/40");
         Assert.Equal(14, Pomoc.Ile(panel.terenGracza[0]));
-        Assert.True(Pomoc.Ile(panel.terenGracza[1]) > 7);
+        Assert.Contains(";27;", ";" + panel.terenGracza[1]);
+        Assert.Contains(";53;", ";" + panel.terenGracza[1]);
         Assert.False(panel.poczatekGry);
         Assert.True(Pomoc.Aktywne("okno0"));
         Assert.Equal("Player 1,\nIt's your turn!", Pomoc.Tekst("duzyKomunikat"));
@@ -89,6 +96,13 @@ public class GraTests
     public void KontraktPodjetyIZrealizowany()
     {
         Panel panel = Pomoc.Gra(out Przyklad gra, 0);
+        // Each offer runs from 1 turn up to its advance, 2 more when it pays a resource, and pays 2 to 5.
+        foreach (string oferta in panel.kontrakty.Split(';').Skip(1))
+        {
+            int[] w = Funkcje.ZwrocTabliceINT(oferta.Split(':'), 0);
+            Assert.InRange(w[0], 1, w[2] + (w[5] == 6 ? 0 : 2));
+            Assert.InRange(w[1], 2, 5);
+        }
         int[] k = Podejmij(gra, panel);
         Assert.Equal(";" + string.Join(":", k), panel.kontraktyGracza[0]);
         Assert.Equal(5, Pomoc.Ile(panel.kontrakty));
@@ -120,6 +134,7 @@ public class GraTests
     public void KomputerGraSwojaTure()
     {
         Panel panel = Pomoc.Gra(out Przyklad gra, 0, 1);
+        panel.cel = 100;          // out of reach in these turns
         for (int tura = 0; tura < 30; tura++)
         {
             gra.Wykonaj("Panel.RozpocznijNowaTure false");

@@ -23,6 +23,7 @@ public class PrzemalowanieTests
             piksele[0] = new Color32((byte)(druzyna.r / 2), (byte)(druzyna.g / 2), (byte)(druzyna.b / 2), 255);
             piksele[1] = przezroczysty;
             piksele[2] = inny;
+            piksele[3] = new Color32((byte)Mathf.Min(255, druzyna.r * 1.2f), (byte)(druzyna.g * 1.2f), (byte)(druzyna.b * 1.2f), 255);
             Texture2D obraz = new Texture2D(120, 140);
             obraz.SetPixels32(piksele);
             File.WriteAllBytes(Path.Combine(budowle, nazwy[q] + ".png"), obraz.EncodeToPNG());
@@ -49,6 +50,8 @@ public class PrzemalowanieTests
                 Polowa(nowe[g].b, piksele[0].b);
                 Assert.Equal(przezroczysty, piksele[1]);
                 Assert.Equal(inny, piksele[2]);
+                // A pixel brighter than the team colour stays at least as bright as the new colour.
+                Assert.True(piksele[3].r >= nowe[g].r && piksele[3].g >= nowe[g].g && piksele[3].b >= nowe[g].b);
             }
         Directory.Delete(folder, true);
     }

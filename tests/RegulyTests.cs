@@ -93,7 +93,7 @@ public class RegulyTests
         panel.PrzyjmijKontrakt(1);
         panel.PrzyjmijKontrakt(1);
         Assert.Equal(1, Pomoc.Ile(panel.kontraktyGracza[0]));
-        panel.kontraktyGracza[0] += ";5:1:1:2:0:6;5:1:1:2:0:6;5:1:1:2:0:6";
+        panel.kontraktyGracza[0] = ";5:1:1:2:0:6;5:1:1:2:0:6;5:1:1:2:0:6;5:1:1:2:0:6";
         gra.Wykonaj("Panel.RozpocznijNowaTure false");
         string oferta = panel.kontrakty;
         panel.PrzyjmijKontrakt(1);

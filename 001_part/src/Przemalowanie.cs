@@ -45,7 +45,8 @@ public class Przemalowanie : MonoBehaviour {
 						// Per-channel shading factor; a pixel 13,72,38 gives about 0.5 each, so
 						// the new colour is drawn at half brightness.
 						props = new float[]{ (float)pixels [j * 140 + i].r / oryginalColors [q].r, (float)pixels [j * 140 + i].g / oryginalColors [q].g, (float)pixels [j * 140 + i].b / oryginalColors [q].b };
-						pixels [j * 140 + i] = new Color32 ((byte)(newColors [g].r * props[0]), (byte)(newColors [g].g * props[1]), (byte)(newColors [g].b * props[2]), 255);
+						// A pixel brighter than the original stops at 255 on each channel.
+						pixels [j * 140 + i] = new Color32 ((byte)Mathf.Min (255, newColors [g].r * props[0]), (byte)Mathf.Min (255, newColors [g].g * props[1]), (byte)Mathf.Min (255, newColors [g].b * props[2]), 255);
 					}				
 				}
 				var t3 = new Texture2D (120, 140);
@@ -53,6 +54,8 @@ public class Przemalowanie : MonoBehaviour {
 				t3.Apply ();
 				var bytes = t3.EncodeToPNG ();
 				File.WriteAllBytes (bpath + g + "/" + filenames [q] + ".png", bytes);
+				Destroy (t2);
+				Destroy (t3);
 			}
 		}
 	}

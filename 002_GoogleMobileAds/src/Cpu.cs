@@ -116,6 +116,10 @@ public class CPU : MonoBehaviour {
                 return;
             }
 
+            // Contracts completed or accepted above changed the panel's list, so building plans
+            // with the fresh one.
+            wlasneKontrakty = ZmienFormeKontraktu(panel.kontraktyGracza[panel.aktualnyGracz]);
+
         }
         
         // Each successful build changes the panel's building string, so it is parsed again before
@@ -414,7 +418,10 @@ public class CPU : MonoBehaviour {
                         continue;
 
                     punkty = pkt;
-                    punktacja = prodPunkty;
+                    // Only the first pick's leftover is kept, so every field of the second round is
+                    // scored with it.
+                    if (gracz == 0)
+                        punktacja = prodPunkty;
                     doWyboru = new Vector2(x, y);
 
                 }

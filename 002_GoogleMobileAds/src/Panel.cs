@@ -357,8 +357,10 @@ public class Panel : MonoBehaviour
                         OkradnijMagazyn();
                     else if (budynek == '7')
                     {
-                        // A raided church is destroyed. Removing it from both strings and stepping
-                        // i back keeps the digit string and the position list aligned.
+                        // A raided church loses its area for this turn: it is removed from the local
+                        // copies only, and stepping i back keeps the digit string and the position
+                        // list aligned. RozpocznijNowaTure works the area out again from the stored
+                        // lists when the turn ends.
                         znaki = znaki.Remove(i--, 1);
                         poz = poz.Remove(przesuniecie, dlugoscBudynku);
                         pozycja = poz.Split(';');
@@ -495,10 +497,8 @@ public class Panel : MonoBehaviour
             int ilosc = Random.Range(2, 6);
             int tura = (int)Random.Range(1, Mathf.Round(cenaDoZaplaty / 3f)) + baza * 2;
             int cenaDlaGracza = (int)Mathf.Round(cenaDoZaplaty / 3f);
-            // The field order is amount, turns, up-front cost, price, resource gained and resource
-            // paid. This differs from the order in the comment above; the readers index it as
-            // written here.
-            kontrakty += ";" + ilosc + ":" + tura + ":" + cenaDlaGracza + ":" + cenaDoZaplaty + ":" + surowiecDoZdobycia + ":" + surowiecDoZaplaty;
+            // The field order is the one in the comment above, as the readers index it.
+            kontrakty += ";" + tura + ":" + ilosc + ":" + cenaDlaGracza + ":" + cenaDoZaplaty + ":" + surowiecDoZdobycia + ":" + surowiecDoZaplaty;
         }
     }
 
