@@ -65,7 +65,7 @@ public class CPU : MonoBehaviour {
         int k = 0;
         int[] tablica = new int[znaki.Length];
         foreach (char znak in znaki)
-            tablica[k++] = ((int)znak) - 48;
+            tablica[k++] = znak - 48;
         return tablica;
     }
 

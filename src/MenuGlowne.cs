@@ -25,7 +25,7 @@ public class MenuGlowne : MonoBehaviour {
 		Transform wybórGraczy = okno[1].transform.GetChild(0);
 		Transform gracz_szablon = wybórGraczy.GetChild(0);
 		for(int i=0;i<4;i++){
-			Transform gracz = ((GameObject)Instantiate(gracz_szablon.gameObject)).transform;
+			Transform gracz = Instantiate(gracz_szablon.gameObject).transform;
 			gracz.SetParent(wybórGraczy);
 			gracz.name = i.ToString();
 			gracz.localPosition = new Vector2(0f,-1.5f-i);

@@ -449,7 +449,7 @@ public class Panel : MonoBehaviour
         // 0.7 units below it.
         for (int pp = 1; pp < iloscGraczy; pp++)
         {
-            Transform nastepny = Instantiate(gracz) as Transform;
+            Transform nastepny = Instantiate(gracz);
             nastepny.SetParent(uklad);
             nastepny.position = gracz.position - new Vector3(0, pp * 0.7f, 0);
         }
@@ -648,7 +648,7 @@ public class Panel : MonoBehaviour
 
     public void PoczatekGryWybieranie(Vector2 pozycja)          //Rozpoczęcie wyboru miejsc startowych dla graczy
     {
-        terenGracza[aktualnyGracz] += ZwrocIdTerenu(terenGracza[aktualnyGracz], new Vector2(pozycja.x, pozycja.y), 1.5f);
+        terenGracza[aktualnyGracz] += ZwrocIdTerenu(terenGracza[aktualnyGracz], pozycja, 1.5f);
 
         string nonaOst = "One more";
         Text komunikat = okno[6].GetComponentInChildren<Text>();

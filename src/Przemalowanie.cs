@@ -22,7 +22,7 @@ public class Przemalowanie : MonoBehaviour {
 		for (var g = 0; g < 4; g++) {
 			for (var q = 0; q < 8; q++) {
 				var t2 = new Texture2D (1, 1);
-				var loadBool = t2.LoadImage (File.ReadAllBytes (bpath + filenames [q] + ".png"));
+				t2.LoadImage (File.ReadAllBytes (bpath + filenames [q] + ".png"));
 				Color32[] pixels = t2.GetPixels32 ();
 				var sum = oryginalColors [q].r + oryginalColors [q].g + oryginalColors [q].b;
 				// Brightness-free colour balance; for 27,145,77 (sum 249) it is about 0.108,
