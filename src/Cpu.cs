@@ -383,7 +383,7 @@ public class CPU : MonoBehaviour {
         Vector2 poprzedniWybor = -Vector2.one; // bardzo nietypowy wybór ponieważ żadne polevector2.one nie istanieje
         // Makes two picks. The second pick uses the priority left over from the first pick's area,
         // so it favours resources the first area lacked.
-        for (int gracz = 0; gracz < 2; ++gracz) {
+        for (int wybor = 0; wybor < 2; ++wybor) {
 
             int punkty = 0;
             for (int y = 0; y < swiatWysokosc; ++y)
@@ -397,7 +397,7 @@ public class CPU : MonoBehaviour {
 
                     // A copy is needed because scoring overwrites matched priority entries with
                     // -1.
-                    if (gracz == 1)
+                    if (wybor == 1)
                         Array.Copy(punktacja, prodPunkty, 3);
                     else
                         Array.Copy(pktKonwencjonalne, prodPunkty, 3);
@@ -420,7 +420,7 @@ public class CPU : MonoBehaviour {
                     punkty = pkt;
                     // Only the first pick's leftover is kept, so every field of the second round is
                     // scored with it.
-                    if (gracz == 0)
+                    if (wybor == 0)
                         punktacja = prodPunkty;
                     doWyboru = new Vector2(x, y);
 
@@ -434,12 +434,12 @@ public class CPU : MonoBehaviour {
     /// <summary>
     /// Pomocnicza funkcja przy wyborze pozycji startowej
     /// </summary>
-    /// <param name="p">Wiersz</param>
-    /// <param name="l">Kolumna</param>
+    /// <param name="x">Kolumna</param>
+    /// <param name="y">Wiersz</param>
     /// <param name="priorytet">Optymalny zbiór punktowy</param>
     /// <param name="punkty">Aktualna wartość</param>
     /// <returns></returns>
-    int ZwrocPrzyznanePunkty(int p, int l, int[] priorytet, int punkty) {
+    int ZwrocPrzyznanePunkty(int x, int y, int[] priorytet, int punkty) {
 
         int grubosc = 1;
         int grubosci = priorytet.Length; // wielkość najgrubszego miejsca (3x3 pole), zawsze będziemy pierwszy, ale tylko w granicach mapy
@@ -449,8 +449,8 @@ public class CPU : MonoBehaviour {
         for (int linia = -1; linia <= 1; ++linia) { // sprawdzenie ułatwia podanie budowania bocznego boiska, lepiej by 3 miejsca w szerz ale 1 w jedną stronę
             for (int krok = -grubosc; krok <= grubosc; krok += 2) {
 
-                int i = krok + p;
-                int j = linia + l;
+                int i = krok + x;
+                int j = linia + y;
                 if (i < 0 || i >= swiatSzerokosc || j < 0 || j >= swiatWysokosc || swiat[i, j] == null) // brak miejsca
                     return -1;
 
@@ -510,11 +510,11 @@ public class CPU : MonoBehaviour {
     /// <summary>
     /// Pomocnicza funkcja znajdująca pierwsze niepuste pole
     /// </summary>
-    /// <param name="id"></param>
+    /// <param name="y"></param>
     /// <returns></returns>
-    int ZwrocPoczatekMapy(int id) {
+    int ZwrocPoczatekMapy(int y) {
         for (int i = 0; i < swiatSzerokosc; ++i)
-            if (swiat[i, id] != null)
+            if (swiat[i, y] != null)
                 return i;
         // Returns 0 for a row with no cells; the caller then finds a null cell and stops.
         return 0;

@@ -650,11 +650,11 @@ public class Panel : MonoBehaviour
     {
         terenGracza[aktualnyGracz] += ZwrocIdTerenu(terenGracza[aktualnyGracz], pozycja, 1.5f);
 
-        string nonaOst = "One more";
+        string jeszczeJedna = "One more";
         Text komunikat = okno[6].GetComponentInChildren<Text>();
         // Each player picks two start positions. The prompt text is used as the flag that tells
         // the first pick from the second.
-        if (komunikat.text == nonaOst)
+        if (komunikat.text == jeszczeJedna)
         {
             // +2 names the next player in the prompt, before RozpocznijNowaTure advances
             // aktualnyGracz.
@@ -663,7 +663,7 @@ public class Panel : MonoBehaviour
         }
         else
         {
-            komunikat.text = nonaOst;
+            komunikat.text = jeszczeJedna;
             ZmienKolorPol();
         }
     }
@@ -827,7 +827,7 @@ public class Panel : MonoBehaviour
             budynek.GetComponentInChildren<Image>().sprite = Resources.Load<Sprite>("Budynki/" + aktualnyGracz + "/" + nazwaBudowli[iii]);
             bool nieWybudowane = false;
             Transform startoweSurowce = budynek.GetChild(1);
-            int pzn = 0;
+            int pozycja = 0;
             for (int iiii = 0; iiii < 5; iiii++)            //Określenie startowej listy surowców potrzebnych do wybudowania budynku
             {
                 Transform nowySurowiec = startoweSurowce.GetChild(iiii);
@@ -842,7 +842,7 @@ public class Panel : MonoBehaviour
                         nieWybudowane = true;
                     }
                     wartosc.text = cennik[iii, iiii].ToString();
-                    nowySurowiec.localPosition = new Vector2(0, -0.5f * pzn++);
+                    nowySurowiec.localPosition = new Vector2(0, -0.5f * pozycja++);
                 }
             }
             startoweSurowce = budynek.GetChild(2);

@@ -21,9 +21,9 @@ public class Przemalowanie : MonoBehaviour {
 			pomaranczowy};
 		for (var g = 0; g < 4; g++) {
 			for (var q = 0; q < 8; q++) {
-				var t2 = new Texture2D (1, 1);
-				t2.LoadImage (File.ReadAllBytes (bpath + filenames [q] + ".png"));
-				Color32[] pixels = t2.GetPixels32 ();
+				var texture = new Texture2D (1, 1);
+				texture.LoadImage (File.ReadAllBytes (bpath + filenames [q] + ".png"));
+				Color32[] pixels = texture.GetPixels32 ();
 				var sum = oryginalColors [q].r + oryginalColors [q].g + oryginalColors [q].b;
 				// Brightness-free colour balance; for 27,145,77 (sum 249) it is about 0.108,
 				// 0.582, 0.309.
@@ -49,13 +49,13 @@ public class Przemalowanie : MonoBehaviour {
 						pixels [j * 140 + i] = new Color32 ((byte)Mathf.Min (255, newColors [g].r * props[0]), (byte)Mathf.Min (255, newColors [g].g * props[1]), (byte)Mathf.Min (255, newColors [g].b * props[2]), 255);
 					}				
 				}
-				var t3 = new Texture2D (120, 140);
-				t3.SetPixels32 (pixels);
-				t3.Apply ();
-				var bytes = t3.EncodeToPNG ();
+				var newTexture = new Texture2D (120, 140);
+				newTexture.SetPixels32 (pixels);
+				newTexture.Apply ();
+				var bytes = newTexture.EncodeToPNG ();
 				File.WriteAllBytes (bpath + g + "/" + filenames [q] + ".png", bytes);
-				Destroy (t2);
-				Destroy (t3);
+				Destroy (texture);
+				Destroy (newTexture);
 			}
 		}
 	}
