@@ -442,7 +442,6 @@ public class CPU : MonoBehaviour {
     int ZwrocPrzyznanePunkty(int x, int y, int[] priorytet, int punkty) {
 
         int grubosc = 1;
-        int grubosci = priorytet.Length; // wielkość najgrubszego miejsca (3x3 pole), zawsze będziemy pierwszy, ale tylko w granicach mapy
 
         // Visits 2, then 3, then 2 cells at x offsets ±1; -2, 0, +2; ±1, which is 7 cells
         // including the centre. One missing cell makes the whole area score -1.

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs G1 to G11: the game, scene 1, as a player reaches it.
+// The game, scene 1, as a player reaches it.
 public class GraTests
 {
     [Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs M1 to M6: the main menu, scene 0.
+// The main menu, scene 0.
 public class MenuTests
 {
     [Fact]
